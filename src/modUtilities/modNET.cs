@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace modUtilities {
+    static class modNET {
+        public static bool NetworkActive() {
+            return Application.internetReachability != NetworkReachability.NotReachable;
+        }
+    }
+}
