@@ -99,14 +99,15 @@ public static class Host {
 
     static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-    // What the last frame drew: GUI labels and buttons, then the visible 3D texts, GUI texts and textures.
+    // What the last frame drew: GUI labels and buttons, then the visible 3D texts, on-screen GUI texts and textures.
     static void Show() {
         foreach (var d in GUI.drawn) Console.WriteLine(d);
         foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType(typeof(TextMesh))) {
             if (t.text != string.Empty && (!t.renderer || t.renderer.enabled)) Console.WriteLine("text " + t.name + " \"" + t.text.Replace("\n", "\\n") + "\"");
         }
         foreach (GUIText t in UnityEngine.Object.FindObjectsOfType(typeof(GUIText))) {
-            if (t.enabled && t.text != string.Empty) Console.WriteLine("guitext " + t.name + " \"" + t.text + "\"");
+            float x = t.transform.position.x;
+            if (t.enabled && t.text != string.Empty && x >= 0 && x <= 1) Console.WriteLine("guitext " + t.name + " \"" + t.text + "\"");
         }
         foreach (GUITexture t in UnityEngine.Object.FindObjectsOfType(typeof(GUITexture))) {
             if (t.enabled && t.color.a > 0) Console.WriteLine("texture " + t.name);

@@ -121,7 +121,7 @@ public static class Levels {
         camera.AddComponent<camera_player>().fade = Fade();
 
         Text("3DT_altura", null);
-        Text("3DT_score", null);
+        Text("3DT_score", null).GetComponent<TextMesh>().text = "score: 0000000";
         var finishText = Text("3DT_finish", null);
         var finishShadow = Text("3DT_finish_shadow", null);
         finishShadow.transform.parent = finishText.transform;
