@@ -29,6 +29,11 @@ public sealed class Game : IDisposable {
         Application.Boot(level);
     }
 
+    // A profile that got today's reward already, so the menu opens without the reward window.
+    public static Action<SaveData> Today(Action<SaveData> more = null) {
+        return p => { p.user_day = DateTime.Now.Ticks; p.user_reward = 1; more?.Invoke(p); };
+    }
+
     public void Do(params string[] commands) {
         foreach (var c in commands) Host.Run(c);
     }
@@ -96,6 +101,7 @@ public sealed class Game : IDisposable {
         ((System.Collections.IDictionary)client.GetField("best_scores", flags).GetValue(null)).Clear();
         ((System.Collections.IDictionary)client.GetField("cloud_slots", flags).GetValue(null)).Clear();
         Social.Active = null;
+        GUI.drawn.Clear();
         AdvertisementHandler.Shown = false;
         Input.SetAxis("Mouse X", 0);
         Input.SetAxis("Mouse Y", 0);

@@ -6,11 +6,6 @@ using Xunit;
 public class MenuTests {
     static readonly long Hour = TimeSpan.FromHours(1).Ticks;
 
-    // A profile that got today's reward already, so the menu opens without the reward window.
-    static Action<SaveData> Today(Action<SaveData> more = null) {
-        return p => { p.user_day = DateTime.Now.Ticks; p.user_reward = 1; more?.Invoke(p); };
-    }
-
     static string Texture(string tag) {
         return GameObject.FindGameObjectWithTag(tag).renderer.material.mainTexture.name;
     }
@@ -34,7 +29,7 @@ public class MenuTests {
 
     [Fact]
     public void Profile_is_loaded_kept_across_levels_saved_on_each_score_change_and_reset_by_a_double_hash_name() {
-        using (var g = new Game(1, profile: Today(p => { p.user_score = 5000; p.stage_unlocked[1] = true; }))) {
+        using (var g = new Game(1, profile: Game.Today(p => { p.user_score = 5000; p.stage_unlocked[1] = true; }))) {
             g.Frames(1);
             start_LogIn login = g.Login;
             Assert.Equal(5000, g.Profile.user_score);
@@ -45,7 +40,7 @@ public class MenuTests {
             Assert.Same(login, g.Login);
             Assert.Single(GameObject.FindGameObjectsWithTag("Untagged"), o => o.name == "UnityLogo");
         }
-        using (var g = new Game(1, profile: Today(p => { p.user_name = "##"; p.user_score = 5000; p.stage_unlocked[1] = true; }))) {
+        using (var g = new Game(1, profile: Game.Today(p => { p.user_name = "##"; p.user_score = 5000; p.stage_unlocked[1] = true; }))) {
             g.Frames(1);
             Assert.False(g.Saved.stage_unlocked[1]);
             Assert.Equal(2000, g.Profile.user_score); // reset, then the day's reward
@@ -54,7 +49,7 @@ public class MenuTests {
 
     [Fact]
     public void Restore_app_data_on_the_first_launch_screen_resets_all_but_the_name_and_restarts() {
-        using (var g = new Game(1, profile: Today(p => { p.user_score = 9000; p.stage_unlocked[2] = true; }))) {
+        using (var g = new Game(1, profile: Game.Today(p => { p.user_score = 9000; p.stage_unlocked[2] = true; }))) {
             g.Tap("icon_restore");
             g.Tap("Yes");
             Assert.Contains("level 0 loaded", g.Reports);
@@ -115,7 +110,7 @@ public class MenuTests {
 
     [Fact]
     public void Main_menu_starts_from_the_first_launch_screen_flies_the_camera_goes_back_and_closes_the_app() {
-        using (var g = new Game(1, profile: Today())) {
+        using (var g = new Game(1, profile: Game.Today())) {
             g.WaitFor("icon_restore");
             Assert.True(g.Shows("Created and Developed by") && g.Shows("icon_google"));
             g.ToMenu();
@@ -138,7 +133,7 @@ public class MenuTests {
 
     [Fact]
     public void High_scores_keep_the_ten_best_sorted_with_their_stage_names_best_first() {
-        using (var g = new Game(1, profile: Today(p => {
+        using (var g = new Game(1, profile: Game.Today(p => {
             p.HS_score[8] = 300; p.HS_names[8] = "Airport";
             p.HS_score[9] = 900; p.HS_names[9] = "Lighthouse";
         }))) {
@@ -153,7 +148,7 @@ public class MenuTests {
 
     [Fact]
     public void Ranking_takes_scores_from_the_lowest_entry_up_and_ignores_out_of_range_ones() {
-        using (var g = new Game(1, profile: Today())) {
+        using (var g = new Game(1, profile: Game.Today())) {
             g.Frames(1);
             for (int i = 1; i <= 10; i++) g.Login.AddRankingScore(i * 100, "S" + i);
             g.Login.AddRankingScore(50, "low");
@@ -170,7 +165,7 @@ public class MenuTests {
 
     [Fact]
     public void Locked_stage_shows_its_price_asks_for_more_points_then_unlocks_and_shows_its_best_score() {
-        using (var g = new Game(1, profile: Today(p => p.user_score = 2000))) {
+        using (var g = new Game(1, profile: Game.Today(p => p.user_score = 2000))) {
             g.ToMenu();
             g.Tap("icon_play");
             g.Tap("icon_right");
@@ -191,7 +186,7 @@ public class MenuTests {
 
     [Fact]
     public void A_free_jump_is_used_first_and_the_stage_loads_after_the_fade() {
-        using (var g = new Game(1, profile: Today(p => p.user_score = 2000))) {
+        using (var g = new Game(1, profile: Game.Today(p => p.user_score = 2000))) {
             g.ToMenu();
             g.Tap("icon_play");
             Assert.Equal("Free x3", g.WaitFor("icon_jump").text);
@@ -205,7 +200,7 @@ public class MenuTests {
 
     [Fact]
     public void Without_free_jumps_the_price_is_paid_and_without_points_nothing_starts() {
-        using (var g = new Game(1, profile: Today(p => { p.user_freejump = 0; p.user_score = 600; }))) {
+        using (var g = new Game(1, profile: Game.Today(p => { p.user_freejump = 0; p.user_score = 600; }))) {
             g.ToMenu();
             g.Tap("icon_play");
             Assert.Equal("500", g.WaitFor("icon_jump").text);
@@ -213,7 +208,7 @@ public class MenuTests {
             Assert.Equal(100, g.Saved.user_score);
             g.WaitLevel(2, 60);
         }
-        using (var g = new Game(1, profile: Today(p => { p.user_freejump = 0; p.user_score = 400; }))) {
+        using (var g = new Game(1, profile: Game.Today(p => { p.user_freejump = 0; p.user_score = 400; }))) {
             g.ToMenu();
             g.Tap("icon_play");
             Assert.Equal("WAIT", g.WaitFor("icon_jump").text);
@@ -227,7 +222,7 @@ public class MenuTests {
 
     [Fact]
     public void Shop_previews_an_item_shows_its_details_buys_it_and_marks_it_rented() {
-        using (var g = new Game(1, profile: Today(p => { p.user_score = 6000; p.dr_jumpsuit[1] = true; }))) {
+        using (var g = new Game(1, profile: Game.Today(p => { p.user_score = 6000; p.dr_jumpsuit[1] = true; }))) {
             g.ToMenu();
             g.Tap("icon_shop");
             Assert.Equal("5,000", g.WaitFor("item_1002").text);
@@ -268,7 +263,7 @@ public class MenuTests {
 
     [Fact]
     public void Equipment_is_reapplied_on_load_uses_a_count_per_jump_and_is_removed_when_spent() {
-        using (var g = new Game(1, profile: Today(p => { p.tutorial_completed = true; p.equipment[0] = 1002; p.equipment[1] = 1; }))) {
+        using (var g = new Game(1, profile: Game.Today(p => { p.tutorial_completed = true; p.equipment[0] = 1002; p.equipment[1] = 1; }))) {
             g.Frames(1);
             Assert.Equal(25, g.Login.trick_add[1]);
             Assert.Equal("helmet_pro", Texture("player_helmet"));
@@ -291,7 +286,7 @@ public class MenuTests {
 
     [Fact]
     public void Equipment_bonuses_of_every_kind_add_up_and_are_taken_back() {
-        using (var g = new Game(1, profile: Today())) {
+        using (var g = new Game(1, profile: Game.Today())) {
             g.Frames(1);
             start_LogIn l = g.Login;
             l.profile_data.equipment = new[] { 1001, 3, 2002, 5, 3002, 5 };
@@ -318,7 +313,7 @@ public class MenuTests {
 
     [Fact]
     public void Score_is_clamped_and_saved_and_a_stage_best_only_rises() {
-        using (var g = new Game(1, profile: Today(p => p.user_score = 100))) {
+        using (var g = new Game(1, profile: Game.Today(p => p.user_score = 100))) {
             g.Frames(1);
             Assert.Equal(0, g.Login.UpdateUserScore(-500));
             Assert.Equal(9999999, g.Login.UpdateUserScore(20000000));
