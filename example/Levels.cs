@@ -36,25 +36,7 @@ public static class Levels {
         player.transform.rotation = Quaternion.Euler(0, 160, 0);
         Parts(player.transform, true);
 
-        var shop = new GameObject("shop") { tag = "SHOP" };
-        Sound(shop, "buy");
-        var store = shop.AddComponent<eshop>();
-        store.button = click;
-        store.WhiteBox = Style("white_box");
-        store.menu_icons = Textures("shop_helmet", "shop_jumpsuit", "shop_parachute", "shop_cancel", "shop_buy");
-        store.equip_A = new[] {
-            Item(1001, "Rookie Helmet", 0, 0, 4, 0.5f, 3, "A free helmet from the daily reward.", "Impacts cost half", "helmet_rookie"),
-            Item(1002, "Pro Helmet", 5000, 1, 1, 25, 5, "A light helmet for deep dives.", "Nosedive +25 points", "helmet_pro"),
-        };
-        store.equip_B = new[] {
-            Item(2001, "Rookie Suit", 0, 2, 3, 1.5f, 3, "A free suit from the daily reward.", "Rings x1.5", "suit_rookie"),
-            Item(2002, "Wing Suit", 8000, 4, 0, 1.2f, 5, "Wings between arms and legs.", "All tricks x1.2", "suit_wing"),
-            Item(2003, "Gold Suit", 20000, 3, 0, 1.5f, 5, "Shines all the way down.", "Final score x1.5", "suit_gold"),
-        };
-        store.equip_C = new[] {
-            Item(3001, "Rookie Bag", 0, 5, 0, 10, 3, "A free bag from the daily reward.", "All tricks +10 points", "bag_rookie", "chute_rookie"),
-            Item(3002, "Sport Bag", 6000, 3, 1, 2, 5, "A bag for ring hunters.", "Ring total x2 at the finish", "bag_sport", "chute_sport"),
-        };
+        GameObject shop = Shop(click);
 
         Text("highscores", "highscores");
         // Created last to first: main_menu reads them in reverse order.
@@ -115,6 +97,7 @@ public static class Levels {
         jump.icon_exit = Style("icon_exit");
         jump.jumper_sounds = new[] { Clip("impact"), Clip("trick"), Clip("parachute"), Clip("button") };
         jump.PARACHUTE = chute;
+        Shop(Sound(new GameObject("button_audio"), "button"));
 
         var camera = new GameObject("Main Camera") { tag = "MainCamera" };
         Sound(camera, "wind");
@@ -164,6 +147,30 @@ public static class Levels {
         if (index == 2) {
             new GameObject("farolight").AddComponent<farolight>().speed = 90;
         }
+    }
+
+    // The shop, in every level where start_LogIn may wake: it finds the equipment there.
+    static GameObject Shop(AudioSource click) {
+        var shop = new GameObject("shop") { tag = "SHOP" };
+        Sound(shop, "buy");
+        var store = shop.AddComponent<eshop>();
+        store.button = click;
+        store.WhiteBox = Style("white_box");
+        store.menu_icons = Textures("shop_helmet", "shop_jumpsuit", "shop_parachute", "shop_cancel", "shop_buy");
+        store.equip_A = new[] {
+            Item(1001, "Rookie Helmet", 0, 0, 4, 0.5f, 3, "A free helmet from the daily reward.", "Impacts cost half", "helmet_rookie"),
+            Item(1002, "Pro Helmet", 5000, 1, 1, 25, 5, "A light helmet for deep dives.", "Nosedive +25 points", "helmet_pro"),
+        };
+        store.equip_B = new[] {
+            Item(2001, "Rookie Suit", 0, 2, 3, 1.5f, 3, "A free suit from the daily reward.", "Rings x1.5", "suit_rookie"),
+            Item(2002, "Wing Suit", 8000, 4, 0, 1.2f, 5, "Wings between arms and legs.", "All tricks x1.2", "suit_wing"),
+            Item(2003, "Gold Suit", 20000, 3, 0, 1.5f, 5, "Shines all the way down.", "Final score x1.5", "suit_gold"),
+        };
+        store.equip_C = new[] {
+            Item(3001, "Rookie Bag", 0, 5, 0, 10, 3, "A free bag from the daily reward.", "All tricks +10 points", "bag_rookie", "chute_rookie"),
+            Item(3002, "Sport Bag", 6000, 3, 1, 2, 5, "A bag for ring hunters.", "Ring total x2 at the finish", "bag_sport", "chute_sport"),
+        };
+        return shop;
     }
 
     // The start_LogIn object, outside the level until a script instantiates it.
