@@ -17,13 +17,13 @@ namespace UnityEngine {
     }
 
     public class Material : Object {
-        readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
         public Texture mainTexture;
 
         // A blank material with a name.
         public Material(string name) { this.name = name; }
 
-        public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
+        // A blank texture looks the same at any offset.
+        public void SetTextureOffset(string propertyName, Vector2 offset) { }
     }
 
     public class Renderer : Component {

@@ -25,27 +25,11 @@ namespace UnityEngine {
         public Vector2 contentOffset;
         public TextClipping clipping;
         public bool wordWrap;
-
-        public GUIStyle() {
-        }
-
-        public GUIStyle(GUIStyle other) {
-            normal = new GUIStyleState { background = other.normal.background, textColor = other.normal.textColor };
-            hover = new GUIStyleState { background = other.hover.background, textColor = other.hover.textColor };
-            active = new GUIStyleState { background = other.active.background, textColor = other.active.textColor };
-            fontSize = other.fontSize;
-            alignment = other.alignment;
-            padding = new RectOffset(other.padding.left, other.padding.right, other.padding.top, other.padding.bottom);
-            contentOffset = other.contentOffset;
-            clipping = other.clipping;
-            wordWrap = other.wordWrap;
-        }
     }
 
     public class GUISkin {
         public GUIStyle window = new GUIStyle();
         public GUIStyle button = new GUIStyle();
-        public GUIStyle label = new GUIStyle();
     }
 
     public static class GUI {
@@ -64,8 +48,6 @@ namespace UnityEngine {
 
         // Changes to the default skin's styles stay, as in Unity.
         public static GUISkin skin { get; set; } = new GUISkin();
-
-        public static void Label(Rect position, string text) { Label(position, text, skin.label); }
 
         public static void Label(Rect position, string text, GUIStyle style) {
             Record("label", position, text, style);

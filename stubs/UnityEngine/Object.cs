@@ -80,7 +80,7 @@ namespace UnityEngine {
             return go;
         }
 
-        // Scripts keep their serialized fields (public or [SerializeField]); engine components copy all.
+        // Scripts keep their serialized (public) fields; engine components copy all.
         static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map) {
             bool engine = src.GetType().Assembly == typeof(Object).Assembly;
             for (Type t = src.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType) {
@@ -93,7 +93,7 @@ namespace UnityEngine {
         }
 
         static bool Serialized(FieldInfo f) {
-            return !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
+            return !f.IsNotSerialized && f.IsPublic;
         }
 
         static bool TryCopy(object v, Dictionary<Object, Object> map, out object result) {
@@ -124,10 +124,6 @@ namespace UnityEngine {
         }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute {
-    }
-
     public sealed class GameObject : Object {
         // The objects of the loaded level, in creation order.
         internal static readonly List<GameObject> scene = new List<GameObject>();
@@ -140,9 +136,6 @@ namespace UnityEngine {
         public string tag = "Untagged";
 
         public Transform transform { get; private set; }
-
-        public GameObject() : this("New Game Object") {
-        }
 
         public GameObject(string name) : this(name, true) {
         }
@@ -255,7 +248,6 @@ namespace UnityEngine {
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
         public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
         public Component GetComponent(string type) { return gameObject.GetComponent(type); }
