@@ -8,8 +8,6 @@ public class NRS_animation : MonoBehaviour {
 	
 	private Animation anim;
 	private AnimationState state;
-	private WrapMode mode;
-	private float speed;
 	private float played;
 	private bool playing;
 	
@@ -19,8 +17,6 @@ public class NRS_animation : MonoBehaviour {
 			state.enabled = false;
 		}
 		state = anim[clip];
-		this.mode = mode;
-		this.speed = speed;
 		played = 0;
 		playing = true;
 		state.wrapMode = mode;
@@ -43,11 +39,11 @@ public class NRS_animation : MonoBehaviour {
 	
 	void Update () {
 		if (playing) {
-			played += modUtilities.modMath.RDT_delta * speed;
+			played += modUtilities.modMath.RDT_delta * state.speed;
 			float length = state.length;
-			if (mode == WrapMode.Loop) {
+			if (state.wrapMode == WrapMode.Loop) {
 				state.time = Mathf.Repeat(played, length);
-			} else if (mode == WrapMode.PingPong) {
+			} else if (state.wrapMode == WrapMode.PingPong) {
 				state.time = Mathf.PingPong(played, length);
 			} else if (played >= length) {
 				// Once: hold the last frame.
