@@ -132,7 +132,6 @@ namespace UnityEngine {
         internal readonly List<Component> components = new List<Component>();
         internal bool active = true;
         internal bool keep;
-        internal bool inScene;
         public string tag = "Untagged";
 
         public Transform transform { get; private set; }
@@ -144,7 +143,6 @@ namespace UnityEngine {
             this.name = name;
             transform = new Transform();
             Attach(transform);
-            inScene = inLevel;
             if (inLevel) scene.Add(this);
         }
 
