@@ -188,6 +188,36 @@ public class JumpTests {
     }
 
     [Fact]
+    public void A_back_press_that_no_screen_reads_in_its_frame_is_lost() {
+        using (var g = new Game(2, false, Done)) {
+            var j = Game.Get<jumper>("jumper");
+            g.Do("back");  // the opening fade
+            Clear(g);
+            g.Frames(5);
+            Assert.Equal(0, j.back_pressed);
+            g.Tap("icon_pause");
+            g.Tap("icon_exit");
+            g.WaitFor("Back to main menu");
+            g.Do("back");
+            g.Tap("No");
+            g.Frames(5);
+            Assert.Equal(1, j.back_pressed);
+            g.Tap("icon_continue");
+            Until(g, () => j.IA_trick_state == 6);
+            g.Do("back");  // the parachute blocks pausing
+            Until(g, () => j.back_pressed == 2);
+            g.Frames(10);
+            Assert.True(g.Shows("icon_continue"));
+            g.Tap("icon_continue");
+            g.Do("back");  // the fade to the menu
+            g.WaitLevel(1, 40);
+            g.WaitFor("icon_restore");
+            g.Frames(5);
+            Assert.False(g.Shows("Close App"));
+        }
+    }
+
+    [Fact]
     public void Finish_plays_its_sound_counts_the_points_up_and_continue_saves_them_and_fades_to_the_menu() {
         using (var g = new Game(2, false, Done)) {
             var j = Game.Get<jumper>("jumper");

@@ -49,6 +49,33 @@ public class SocialTests {
     }
 
     [Fact]
+    public void A_failed_sign_in_ends_its_loading_window_and_its_error_does_not_end_a_later_one() {
+        using (var g = new Game(1, android: true, profile: Game.Today())) {
+            g.ToMenu();
+            g.Tap("icon_google");
+            g.Do("offline");  // after the window checked the network
+            g.Tap("Sign In");
+            g.WaitFor("icon_shop", 10);
+            Assert.True(g.Shows("Points: \nNo logged"));
+            Assert.Equal("ads shown", Ads(g).Last());
+            g.Do("online");
+            g.Tap("icon_google");
+            g.Tap("Sign In");
+            g.WaitFor("icon_shop");
+            Assert.True(g.Shows("Points: \nCloud: "));
+            g.Login.UpdateUserScore(300);  // sent to the cloud
+            g.Do("offline");
+            Application.Boot(1);  // launched again: the automatic sign-in fails
+            g.WaitFor("icon_restore");
+            g.Do("online");
+            g.Tap("icon_google");
+            g.Tap("Sign In");
+            g.Frames(2);
+            Assert.Contains("level 0 loaded", g.Reports);  // the cloud data taken, the game restarts
+        }
+    }
+
+    [Fact]
     public void Cloud_save_follows_each_save_while_signed_in_and_brings_the_profile_back_after_signing_in_again() {
         using (var g = new Game(1, android: true, profile: Game.Today(p => p.user_score = 700))) {
             g.ToMenu();

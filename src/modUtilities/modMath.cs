@@ -125,10 +125,10 @@ namespace modUtilities {
             FADE.enabled = alpha > 0f;
         }
 
-        // Android back key: noted in Update, read once from OnGUI.
+        // Android back key: this frame's key-down, noted in Update and read once from OnGUI; a
+        // press that no screen reads in its frame is lost.
         public static void DeviceBackButton() {
-            if (Input.GetKeyDown(KeyCode.Escape))
-                back_pressed = true;
+            back_pressed = Input.GetKeyDown(KeyCode.Escape);
         }
 
         public static bool isDeviceBackPress() {

@@ -16,6 +16,7 @@ namespace modUtilities {
             switch (id) {
                 case (0):
                     tm += "Authenticating...";
+                    SocialError = false;
                     break;
                 case (1):
                     tm += "Authentication successful";

@@ -41,9 +41,9 @@ namespace modUtilities {
             float h = modMath.resizeH(rewards != null ? 440 : 360);
             Rect win = new Rect((Screen.width - w) / 2f, (Screen.height - h) / 2f, w, h);
 
-            // Window 5 waits for the cloud data and has no buttons.
+            // Window 5 waits for the cloud data, or for its sign-in to fail, and has no buttons.
             if (num == 5) {
-                bool loaded = modSocial.WaitLoadingData();
+                bool loaded = modSocial.WaitLoadingData() || modSocial.SocialError;
                 GUI.Label(win, modSocial.SystemMsg, GUI.skin.window);
                 return loaded ? yes_answer : 0;
             }
