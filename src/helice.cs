@@ -8,8 +8,7 @@ public class helice : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		// x is read from the world rotation quaternion, not localRotation.
-		rotationlocal=new Vector3(transform.rotation.x,transform.localRotation.y,transform.localRotation.z);
+		rotationlocal=transform.localRotation.eulerAngles;
 		if(helix_speed==0) {
 			// Zero in the inspector falls back to 1800 per second.
 			helix_speed=1800;

@@ -475,9 +475,10 @@ public class jumper : MonoBehaviour
 	}
 	
 	public void jumper_impact(int npoints, Vector3 imp_pos) {
-		if (IA_trick_state != 4) {
+		if (IA_trick_state != 4 && IA_trick_state != 6) {
 			// An impact ignores npoints and costs a fraction of the current score, set by
-			// trick_multy[4]; repeated hits during state 4 cost nothing more.
+			// trick_multy[4]; repeated hits during state 4, or with the parachute open (state 6),
+			// cost nothing more.
 			npoints = (int)(puntos * tmplogo.GetComponent<start_LogIn>().trick_multy[4]);
 			puntos -= npoints;
 			puntos_errores += npoints;
@@ -489,6 +490,7 @@ public class jumper : MonoBehaviour
 	}
 	
 	public void jumper_forcetrick(int state) {
+		if (IA_trick_state == 6) return;
 		trick_force_end = true;
 		IA_trick_state = state;
 	}

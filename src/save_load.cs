@@ -126,8 +126,11 @@ public class SaveLoad {
             BinaryFormatter bformatter = new BinaryFormatter();
             bformatter.Binder = new VersionDeserializationBinder();
 
-            save = (SaveData)bformatter.Deserialize(stream);
-            stream.Close();
+            try {
+                save = (SaveData)bformatter.Deserialize(stream);
+            } finally {
+                stream.Close();
+            }
         }
 
         return save;

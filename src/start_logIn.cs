@@ -395,11 +395,9 @@ public class start_LogIn : MonoBehaviour
 				norm = true;
 			}
 			else {
-				// FromFileTime counts from day 1 of its epoch, so Day is 1 under one day and 2
-				// between one and two days. For example, 36 hours gives Day 2 and continues the
-				// streak. Day 1 gives no reward.
-				System.DateTime interv_date = System.DateTime.FromFileTime(interv);
-				int interv_days = interv_date.Day;
+				// Whole days elapsed plus one, so 1 under one day and 2 between one and two days.
+				// For example, 36 hours gives 2 and continues the streak. 1 gives no reward.
+				int interv_days = new System.TimeSpan(interv).Days + 1;
 				if (interv_days == 2) {
 					SetDailyReward (true);
 					newreward = true;
@@ -419,7 +417,7 @@ public class start_LogIn : MonoBehaviour
 	{
 		long clock = System.DateTime.Now.Ticks;
 		long interv = clock - profile_data.user_day;
-		System.DateTime interv_date = System.DateTime.FromFileTime(interv);
+		System.DateTime interv_date = System.DateTime.FromFileTimeUtc(interv);
 		// Only the time of day is shown, so the elapsed time wraps every 24 hours.
 		String res_time = interv_date.ToLongTimeString();
 		return res_time;

@@ -16,8 +16,8 @@ public class title : MonoBehaviour {
 	void Update () {
 		// Mathf.Sin takes radians, so the sway is at most about ±1 degree on z.
 		angle+=2*modUtilities.modMath.RDT_delta;
-		if(angle>360) {
-			angle-=360;
+		if(angle>2*Mathf.PI) {
+			angle-=2*Mathf.PI;
 		}
 		title_rot.z=Mathf.Sin(angle);
 		transform.localRotation=Quaternion.Euler(title_rot.x,title_rot.y,title_rot.z);

@@ -261,7 +261,10 @@ public class tutorial : MonoBehaviour
     void show_hide_tutorial()
     {
         show_hide = !show_hide;
-        finger.SetActive(show_hide);
+        if (TUT_STATE < 3)
+        {
+            finger.SetActive(show_hide);
+        }
         // States below 2 use the side arrow, state 2 the up arrow and state 3 the closing text;
         // state -1 also toggles the side arrow.
         if (TUT_STATE<2)

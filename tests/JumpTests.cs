@@ -307,7 +307,9 @@ public class JumpTests {
             Transform plane = GameObject.Find("avion").transform, prop = GameObject.Find("helice").transform;
             Transform beam = GameObject.Find("farolight").transform, cam = GameObject.Find("Main Camera").transform;
             Transform player = GameObject.Find("jumper").transform;
+            prop.localRotation = Quaternion.Euler(20, 0, 0);  // placed tilted: keeps its tilt
             g.Frames(40);
+            Near(20, prop.localRotation.eulerAngles.x);
             Vector3 p0 = plane.position;
             Quaternion h0 = prop.localRotation, f0 = beam.localRotation;
             g.Frames(1);
@@ -386,6 +388,11 @@ public class JumpRuleTests {
             JumpTests.Until(g, () => j.IA_trick_state == 6);
             Assert.Equal(6500 * 3, Field(j, "puntos_anillos"));
             Assert.Equal(50 * 5, Field(j, "puntos_tricks"));
+            Assert.Equal((19500 + 250 - 3250) * 2, Field(j, "puntos"));
+            j.jumper_impact(100, j.transform.position);  // parachute open: no cost, no second rebuild
+            j.jumper_forcetrick(5);
+            g.Frames(1);
+            Assert.Equal(6, j.IA_trick_state);
             Assert.Equal((19500 + 250 - 3250) * 2, Field(j, "puntos"));
         }
     }

@@ -35,6 +35,10 @@ public class MenuTests {
             Assert.Equal(5000, g.Profile.user_score);
             login.UpdateUserScore(300);
             Assert.Equal(5300, g.Saved.user_score);
+            System.IO.File.WriteAllBytes(SaveLoad.currentFilePath, new byte[] { 0, 1, 0, 0 });  // corrupt
+            Assert.ThrowsAny<Exception>(() => SaveLoad.Load());
+            login.UpdateUserScore(0);  // the next save still writes the file
+            Assert.Equal(5300, g.Saved.user_score);
             Application.LoadLevel(2);
             g.Frames(2);
             Assert.Same(login, g.Login);
@@ -98,6 +102,21 @@ public class MenuTests {
             p.user_day = DateTime.Now.Ticks - 80 * Hour;
             g.Login.CheckDailyReward();
             Assert.Equal(1, p.user_reward);
+            p.user_reward = 3;
+            p.user_day = DateTime.Now.Ticks - 32 * 24 * Hour;  // a month later
+            g.Login.CheckDailyReward();
+            Assert.Equal(1, p.user_reward);
+            string zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Pacific/Kiritimati");  // a device at UTC+14
+            TimeZoneInfo.ClearCachedData();
+            try {
+                p.user_day = DateTime.Now.Ticks - 36 * Hour;
+                g.Login.CheckDailyReward();
+                Assert.Equal(2, p.user_reward);
+            } finally {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
             p.user_day = DateTime.Now.Ticks - Hour;
             g.Login.CheckDailyReward();
             Assert.False(g.Login.newreward);

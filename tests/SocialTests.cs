@@ -23,6 +23,8 @@ public class SocialTests {
             g.Tap("icon_highscores");
             g.Tap("icon_leaderboard");
             Assert.Contains("leaderboard LEADERBOARD_ID_WORLD: 800", g.Reports);
+            modUtilities.modSocial.ShowAchievements();
+            Assert.Contains("achievements shown", g.Reports);
             g.Do("back");
             g.WaitFor("icon_shop");
             g.Tap("icon_google");

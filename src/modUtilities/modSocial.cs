@@ -160,7 +160,7 @@ namespace modUtilities {
 
         public static void ShowAchievements() {
             if (SocialActived && Social.localUser.authenticated) {
-                Social.ShowLeaderboardUI();
+                Social.ShowAchievementsUI();
             }
         }
     }

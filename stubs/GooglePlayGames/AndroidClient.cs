@@ -63,6 +63,12 @@ namespace GooglePlayGames.Android {
                 Application.onReport("leaderboard " + key + ": " + best_scores[key]);
         }
 
+        // The game unlocks no achievements, so the screen only says it is shown.
+        public void ShowAchievementsUI() {
+            if (Ready())
+                Application.onReport("achievements shown");
+        }
+
         // Other bytes already in the slot go to the listener's OnStateConflict.
         public void UpdateState(int slot, byte[] data, OnStateLoadedListener listener) {
             if (!Ready()) {

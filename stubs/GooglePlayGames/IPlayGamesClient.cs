@@ -10,6 +10,7 @@ namespace GooglePlayGames.BasicApi {
 
         // board null shows all boards.
         void ShowLeaderboardUI(string board);
+        void ShowAchievementsUI();
 
         void UpdateState(int slot, byte[] data, OnStateLoadedListener listener);
         void LoadState(int slot, OnStateLoadedListener listener);

@@ -44,6 +44,10 @@ namespace GooglePlayGames {
             client.ShowLeaderboardUI(board);
         }
 
+        public void ShowAchievementsUI() {
+            client.ShowAchievementsUI();
+        }
+
         public void UpdateState(int slot, byte[] data, OnStateLoadedListener listener) {
             client.UpdateState(slot, data, listener);
         }

@@ -13,6 +13,7 @@ namespace UnityEngine.SocialPlatforms {
         ILocalUser localUser { get; }
         void ReportScore(long score, string board, Action<bool> callback);
         void ShowLeaderboardUI();
+        void ShowAchievementsUI();
     }
 }
 
@@ -22,5 +23,6 @@ namespace UnityEngine {
         public static ILocalUser localUser { get { return Active.localUser; } }
         public static void ReportScore(long score, string board, Action<bool> callback) { Active.ReportScore(score, board, callback); }
         public static void ShowLeaderboardUI() { Active.ShowLeaderboardUI(); }
+        public static void ShowAchievementsUI() { Active.ShowAchievementsUI(); }
     }
 }
