@@ -10,7 +10,7 @@ public class farolight : MonoBehaviour
 
     void Start()
     {
-        angle = Random.Range((float)-360, (float)+360);
+        angle = Random.Range(-360f, 360f);
     }
 
     // Update is called once per frame

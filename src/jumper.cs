@@ -208,7 +208,7 @@ public class jumper : MonoBehaviour
 	}
 	
 	void menu_finish(int mode) {
-		plPoints = new Vector4((float)puntos, (float)puntos_anillos, (float)puntos_tricks, (float)puntos_errores);
+		plPoints = new Vector4(puntos, puntos_anillos, puntos_tricks, puntos_errores);
 		// Mode 1 gives back_pressed 2, the finish view shared with the camera.
 		back_pressed = 2 * mode;
 		GameObject.FindGameObjectWithTag("MainCamera").GetComponent<camera_player>().back_pressed = back_pressed;
@@ -331,7 +331,7 @@ public class jumper : MonoBehaviour
 	int SetTrickPoints(int base_points, int index) {
 		int result_points = base_points + tmplogo.GetComponent<start_LogIn>().trick_add[index];
 		// Adds the per-index bonus before scaling; e.g. base 50, add 10, multiplier 1.5 gives 90.
-		result_points = (int)((float) result_points * tmplogo.GetComponent<start_LogIn>().trick_multy[index]);
+		result_points = (int)(result_points * tmplogo.GetComponent<start_LogIn>().trick_multy[index]);
 		return result_points;
 	}
 	

@@ -368,8 +368,8 @@ public class start_LogIn : MonoBehaviour
 			}
         
 			// send data to online ranking API
-			modSocial.UploadHighScore((int)new_score,name);
-			modSocial.UploadHighScore((int)new_score,"world");
+			modSocial.UploadHighScore(new_score,name);
+			modSocial.UploadHighScore(new_score,"world");
 		}
 	}
 	
