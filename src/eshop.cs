@@ -60,7 +60,7 @@ public class eshop : MonoBehaviour
         // ESPAÑOL: asigno el numero máximo de cada tipo de equipo encontrado en el inventario, pues siempre he de prevenir errores de índice 
         max_items[0] = equip_A.Length;
         max_items[1] = equip_B.Length;
-        max_items[2] = equip_C.Length; ;
+        max_items[2] = equip_C.Length;
         // ESPAÑOL: después inicio los elementos del inventario
         // porque es mi manera de hacer listas personalizadas
         // intento lo inmediato que puedo hacer una grilla o otro modo
@@ -533,7 +533,6 @@ public class eshop_element // clase para declarar un objeto tipo shop
         tmp_style.fontSize = (int)modUtilities.modMath.resizeH(20);
         tmp_style.alignment = TextAnchor.LowerRight;
         tmp_style.normal.textColor = Color.white;
-        tmp_rec = new Rect();
         tmp_rec = modUtilities.modMath.boton_position[0];
         tmp_rec.x = x;
         tmp_rec.y = y;

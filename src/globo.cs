@@ -20,7 +20,7 @@ public class globo : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		globo_pos=new Vector3(transform.position.x,transform.position.y,transform.position.z);
+		globo_pos=transform.position;
 		Scale_origin=transform.localScale;
 
 

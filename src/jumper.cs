@@ -222,8 +222,7 @@ public class jumper : MonoBehaviour
 	{
 		mydelta = modUtilities.modMath.RealDeltaTime();
 		modUtilities.modMath.DeviceBackButton();
-		float rot_speed;
-		rot_speed = 1;
+		float rot_speed = 1;
 		if (!BACK_TO_MENU && modUtilities.modMath.FADE_FINISH) {
 			if (back_pressed == 0) {
 				

@@ -121,8 +121,7 @@ public class SaveLoad {
         SaveData save = new SaveData();
 
         if (File.Exists(filePath)) {
-            Stream stream = null;
-            stream = File.Open(filePath, FileMode.Open);
+            Stream stream = File.Open(filePath, FileMode.Open);
             BinaryFormatter bformatter = new BinaryFormatter();
             bformatter.Binder = new VersionDeserializationBinder();
 

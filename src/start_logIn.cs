@@ -173,9 +173,7 @@ public class start_LogIn : MonoBehaviour
 				
 		// Later saves give larger tick counts, and DeSerializeGameData compares them as Int64 to
 		// pick the newer save.
-		string cloud_key = System.DateTime.Now.Ticks.ToString("0");
-
-		return cloud_key;
+		return System.DateTime.Now.Ticks.ToString("0");
 	}
 	
 	public void SaveUserData(){
@@ -419,8 +417,7 @@ public class start_LogIn : MonoBehaviour
 		long interv = clock - profile_data.user_day;
 		System.DateTime interv_date = System.DateTime.FromFileTimeUtc(interv);
 		// Only the time of day is shown, so the elapsed time wraps every 24 hours.
-		String res_time = interv_date.ToLongTimeString();
-		return res_time;
+		return interv_date.ToLongTimeString();
 	}
 	
 	private	void SetDailyReward(bool inc){
@@ -477,14 +474,12 @@ public class start_LogIn : MonoBehaviour
 		}
 	}
 	private eshop_element FindEquipmentByindex(int index){
-		eshop_element equ;
 		int res = profile_data.equipment[index];
 		// An object tagged "SHOP" with an eshop component must exist. Even equipment slots hold
 		// the shop reference.
 		var sho = GameObject.FindGameObjectWithTag("SHOP");
 		var playshop = sho.GetComponent<eshop>();
-		equ = playshop.GetElementByRef(res);
-		return equ;
+		return playshop.GetElementByRef(res);
 	}
 	private void SetDefaultEquipment(){
 		modMath.InitFloatArray(trick_multy,1.0f, false);
