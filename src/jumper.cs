@@ -416,38 +416,38 @@ public class jumper : MonoBehaviour
 	}
 	
 	float jumper_trick_control() {
-		float _ret = 0f;
-		float _retB = 5f;
+		float trick_length = 0f;
+		float rot_speed = 5f;
 		switch (IA_trick_state) {
 			case 1:
-				_ret = 2.5f;
+				trick_length = 2.5f;
 			break;
 			case 2:
-				_ret = 1f;
+				trick_length = 1f;
 				pl_p.x -= (mydelta * 10f);
 				trick_rotation += new Vector3(0,0,1500f * mydelta);
-				_retB = 100f;
+				rot_speed = 100f;
 			break;
 			case 3:
-				_ret = 1f;
+				trick_length = 1f;
 				pl_p.x += (mydelta * 10f);
 				trick_rotation += new Vector3(0,0,-1500f * mydelta);
-				_retB = 100f;
+				rot_speed = 100f;
 			break;
 			case 4:
-				_ret = 1.25f;
+				trick_length = 1.25f;
 				trick_rotation += new Vector3(-600f * mydelta, 0, -600f * mydelta);
-				_retB = 100f;
+				rot_speed = 100f;
 			break;
 			case 5:
-				_ret = 3f;
+				trick_length = 3f;
 				trick_rotation += new Vector3(0, -600f * mydelta, 0);
-				_retB = 100f;
+				rot_speed = 100f;
 			break;
 			case 6:
 				// Parachute state never times out: the timer is reset each frame before the limit
 				// check.
-				_ret = 2000.5f;
+				trick_length = 2000.5f;
 				IA_trick_time = 0;
 			break;
 		}
@@ -457,10 +457,10 @@ public class jumper : MonoBehaviour
 			// A forced end restarts the current state's setup, e.g. an impact re-enters trick 4
 			// with its animation.
 			jumper_trick(IA_trick_state);
-		} else if (IA_trick_time > _ret) {
+		} else if (IA_trick_time > trick_length) {
 			jumper_endtrick();
 		}
-		return _retB;
+		return rot_speed;
 	}
 	
 	void jumper_endtrick() {

@@ -218,7 +218,7 @@ public class start_LogIn : MonoBehaviour
 		// deserialize GameData and set main objects
 		check_cloud_data = false;
 		if (ServerGameData != string.Empty){
-			SaveData temp_list = new SaveData();
+			SaveData temp_data = new SaveData();
 			
 			string[] value	    = ServerGameData.Split(':');
 			if	(value.Length < 21) {
@@ -226,63 +226,63 @@ public class start_LogIn : MonoBehaviour
 			}
 			
 			int position = 0;
-			temp_list.CLOUD_KEY	    = value[position];
+			temp_data.CLOUD_KEY	    = value[position];
 			position++;
-			temp_list.user_name	    = value[position];
+			temp_data.user_name	    = value[position];
 			// The name must be exactly one character, such as "Y" or "N".
-			if	((temp_list.user_name.Length > 1) || 
-				 (temp_list.user_name.Length <= 0)){
+			if	((temp_data.user_name.Length > 1) || 
+				 (temp_data.user_name.Length <= 0)){
 					 return false;
 			}
 			position++;
-			temp_list.user_score    = Convert.ToInt32(value[position]);
-			if	((temp_list.user_score > 9999999) ||
-				 (temp_list.user_score < 0)){
+			temp_data.user_score    = Convert.ToInt32(value[position]);
+			if	((temp_data.user_score > 9999999) ||
+				 (temp_data.user_score < 0)){
 					 return false;
 			}
 			
-			for (int i=0;i<temp_list.stage_unlocked.Length;i++){
+			for (int i=0;i<temp_data.stage_unlocked.Length;i++){
 				position++;
-				temp_list.stage_unlocked[i] =  Convert.ToBoolean(value[position]);
+				temp_data.stage_unlocked[i] =  Convert.ToBoolean(value[position]);
 			}
-			for (int i=0;i<temp_list.equipment.Length;i++){
+			for (int i=0;i<temp_data.equipment.Length;i++){
 				position++;
-				temp_list.equipment[i] = Convert.ToInt32(value[position]);
+				temp_data.equipment[i] = Convert.ToInt32(value[position]);
 			}
 			position++;
-			temp_list.user_day = Convert.ToInt64(value[position]);
+			temp_data.user_day = Convert.ToInt64(value[position]);
 			position++;
-			temp_list.user_reward = Convert.ToInt32(value[position]);
-			if	((temp_list.user_reward > 5) ||
-				 (temp_list.user_reward < 0)){
+			temp_data.user_reward = Convert.ToInt32(value[position]);
+			if	((temp_data.user_reward > 5) ||
+				 (temp_data.user_reward < 0)){
 					 return false;
 			}
 			position++;
-			temp_list.user_freejump = Convert.ToInt32(value[position]);
-			if	((temp_list.user_freejump > 3) ||
-				 (temp_list.user_freejump < 0)){
+			temp_data.user_freejump = Convert.ToInt32(value[position]);
+			if	((temp_data.user_freejump > 3) ||
+				 (temp_data.user_freejump < 0)){
 					 return false;
 			}
-			for (int i=0;i<temp_list.dr_jumpsuit.Length;i++){
+			for (int i=0;i<temp_data.dr_jumpsuit.Length;i++){
 				position++;
-				temp_list.dr_jumpsuit[i] =  Convert.ToBoolean(value[position]);
+				temp_data.dr_jumpsuit[i] =  Convert.ToBoolean(value[position]);
 			}
 			
-			for (int i=0;i<temp_list.stage_score.Length;i++){
+			for (int i=0;i<temp_data.stage_score.Length;i++){
 				position++;
-				temp_list.stage_score[i] = Convert.ToInt32(value[position]);
+				temp_data.stage_score[i] = Convert.ToInt32(value[position]);
 			}
 			// With check false, the cloud data always wins. Otherwise it wins only when its key is
 			// strictly newer.
 			if (check == false){
-				profile_data = temp_list;
+				profile_data = temp_data;
 				UpdateUserName("Y");
 			}
 			else 
-			if	(temp_list.CLOUD_KEY != profile_data.CLOUD_KEY){
-				if ( Convert.ToInt64(temp_list.CLOUD_KEY) 
+			if	(temp_data.CLOUD_KEY != profile_data.CLOUD_KEY){
+				if ( Convert.ToInt64(temp_data.CLOUD_KEY) 
 					               > Convert.ToInt64(profile_data.CLOUD_KEY)){
-					profile_data = temp_list;
+					profile_data = temp_data;
 					UpdateUserName("Y");
 				}	
 				else
@@ -535,26 +535,26 @@ public class start_LogIn : MonoBehaviour
 		eshop_element equ  = FindEquipmentByindex(index);
 		if (equ != null) {
 				// i + n_ Bonus are incremental factors, thats why '-1'
-			float _ave;
+			float increment;
 			switch(equ.tipo) {
 			case 0:
-				_ave = equ.value - 1.0f;
-				trick_multy[equ.index] -= _ave; // global var
+				increment = equ.value - 1.0f;
+				trick_multy[equ.index] -= increment; // global var
 				break;
 			case 1:
 				trick_add[equ.index] -= (int)equ.value; 
 				break;
 			case 2:
-				_ave = equ.value - 1.0f;
-				ring_multy[equ.index] -= _ave; 
+				increment = equ.value - 1.0f;
+				ring_multy[equ.index] -= increment; 
 				break;
 			case 3:
-				_ave = equ.value - 1.0f;
-				finish_multy[equ.index] -= _ave; 
+				increment = equ.value - 1.0f;
+				finish_multy[equ.index] -= increment; 
 				break;
 			case 4:
-				_ave = equ.value - 1.0f; 
-				modMath.InitFloatArray(trick_multy, (_ave * -1.0f), true);
+				increment = equ.value - 1.0f; 
+				modMath.InitFloatArray(trick_multy, (increment * -1.0f), true);
 				break;
 			case 5:
 				modMath.InitIntArray(trick_add, ((int)(equ.value) * -1), true);
